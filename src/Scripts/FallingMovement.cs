@@ -1,0 +1,19 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+[RequireComponent(typeof(Rigidbody))]
+public class FallingMovement : MonoBehaviour {
+	public List<float> speeds = new List<float> { -1f, -2f, -3f, -4f, -5f };
+	public int currentSpeedIndex = 1;
+	
+	public float speedScale = 1;
+	
+	void Update () {
+		Vector3 nextVelocity = new Vector3(rigidbody.velocity.x,speeds[currentSpeedIndex] * speedScale, rigidbody.velocity.z);
+		rigidbody.velocity = nextVelocity;
+	}
+	
+	public void SetSpeedIndex(int speed){
+		currentSpeedIndex = speed;
+	}
+}
