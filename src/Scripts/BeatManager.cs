@@ -110,8 +110,11 @@ public class BeatManager : MonoBehaviour {
 					if(playMelody){
 						_audioSources[_melody].Play();
 					}
-					if(playSquare){
+					if(playRimshot){
 						_audioSources[_rimshot].Play();
+					}
+					if(playSquare){
+						_audioSources[_square].Play();
 					}
 					if(accentMeasure){
 						_audioSources[_accent].Play();
