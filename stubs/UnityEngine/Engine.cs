@@ -83,16 +83,20 @@ namespace UnityEngine {
 				}
 			}
 			List<Collider> colliders = objects.Select(o => (Collider)o.GetComponent("Collider")).Where(c => c).ToList();
+			List<(Collider, Collider)> entered = new List<(Collider, Collider)>();
 			foreach(Collider a in colliders){
 				foreach(Collider b in colliders){
 					if(a != b && a.Overlaps(b)){
 						if(_touching.Add((a, b))){
-							a.SendMessage("OnTriggerEnter", b);
+							entered.Add((a, b));
 						}
 					}else{
 						_touching.Remove((a, b));
 					}
 				}
+			}
+			foreach((Collider a, Collider b) in entered){
+				a.SendMessage("OnTriggerEnter", b);
 			}
 			Kill(doomed.Distinct().SelectMany(o => Tree(o.transform)).ToList());
 			doomed.Clear();
