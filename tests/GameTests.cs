@@ -39,7 +39,8 @@ public class GameTests {
 	public void AttackKillsWhatItTouchesForPoints(){
 		Play("key Tab", "wait 9.3");
 		float before = Get<UserControls>("Octopus").score;
-		Assert.Contains("deathEffect(Clone)", Play("key Tab", "wait 9.3", "tap 480 400", "wait 0.3"));
+		Game.Command("tap 480 400");
+		Assert.Contains("deathEffect(Clone)", Game.Command("wait 0.3"));
 		Assert.False(GameObject.Find("rock"));
 		Assert.InRange(Get<UserControls>("Octopus").score - before, 250, 264);
 	}
