@@ -98,7 +98,7 @@ namespace UnityEngine {
 			foreach((Collider a, Collider b) in entered){
 				a.SendMessage("OnTriggerEnter", b);
 			}
-			Kill(doomed.Distinct().SelectMany(o => Tree(o.transform)).ToList());
+			Kill(doomed.SelectMany(o => Tree(o.transform)).Distinct().ToList());
 			doomed.Clear();
 			if(Application.levelToLoad != null){
 				string level = Application.levelToLoad;
