@@ -13,7 +13,7 @@ public class FallingMovement : MonoBehaviour {
 		rigidbody.velocity = nextVelocity;
 	}
 	
-	public void SetSpeedIndex(int speed){
-		currentSpeedIndex = speed;
+	public void SetSpeedIndex(int speedIndex){
+		currentSpeedIndex = speedIndex;
 	}
 }

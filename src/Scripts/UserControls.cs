@@ -95,9 +95,9 @@ public class UserControls : MonoBehaviour {
 		    float percentDone = 1 - (_currSwipeCooldown/swipeCooldown);
 		    _swipingArm.localScale = new Vector3(percentDone * swipeLength, _swipingArm.localScale.y, _swipingArm.localScale.z);
         }else if (Mathf.Abs(rigidbody.velocity.x)>0.5f){
-            Vector3 gainSpeed = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, rigidbody.velocity.z);
-            gainSpeed.x -= friction * gainSpeed.x;
-            rigidbody.velocity = gainSpeed;
+            Vector3 slowedVelocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, rigidbody.velocity.z);
+            slowedVelocity.x -= friction * slowedVelocity.x;
+            rigidbody.velocity = slowedVelocity;
             
         //want to arrive at 0 velocity, frictionlike thing
         }else{
