@@ -9,8 +9,7 @@ public class FallingMovement : MonoBehaviour {
 	public float speedScale = 1;
 	
 	void Update () {
-		Vector3 nextVelocity = new Vector3(rigidbody.velocity.x,speeds[currentSpeedIndex] * speedScale, rigidbody.velocity.z);
-		rigidbody.velocity = nextVelocity;
+		rigidbody.velocity = new Vector3(rigidbody.velocity.x,speeds[currentSpeedIndex] * speedScale, rigidbody.velocity.z);
 	}
 	
 	public void SetSpeedIndex(int speedIndex){

@@ -42,8 +42,7 @@ public class UserControls : MonoBehaviour {
 	FallingMovement _fallMove;
 	
 	void Start () {
-		Vector2 screenResol = new Vector2(Screen.width,Screen.height);
-		_screenDiagonal = screenResol.magnitude;
+		_screenDiagonal = new Vector2(Screen.width,Screen.height).magnitude;
 		_animator = (Animator)GetComponent("Animator");
 		_fallMove = (FallingMovement)GetComponent("FallingMovement");
 		_beat = (BeatManager)GetComponent("BeatManager");
@@ -95,14 +94,13 @@ public class UserControls : MonoBehaviour {
 		    float percentDone = 1 - (_currSwipeCooldown/swipeCooldown);
 		    _swipingArm.localScale = new Vector3(percentDone * swipeLength, _swipingArm.localScale.y, _swipingArm.localScale.z);
         }else if (Mathf.Abs(rigidbody.velocity.x)>0.5f){
-            Vector3 slowedVelocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, rigidbody.velocity.z);
+            Vector3 slowedVelocity = rigidbody.velocity;
             slowedVelocity.x -= friction * slowedVelocity.x;
             rigidbody.velocity = slowedVelocity;
             
         //want to arrive at 0 velocity, frictionlike thing
         }else{
-            Vector3 arrive = new Vector3(0, rigidbody.velocity.y, rigidbody.velocity.z);
-            rigidbody.velocity = arrive;
+            rigidbody.velocity = new Vector3(0, rigidbody.velocity.y, rigidbody.velocity.z);
         }
 		
 		if(transform.position.z != 0){
@@ -123,9 +121,7 @@ public class UserControls : MonoBehaviour {
 		    Vector3 attackVector = playerScreenPos - Input.mousePosition;
 		    attackVector.Normalize();
 		
-		    Vector3 nextVelocity = new Vector3(rigidbody.velocity.x + attackVector.x * tapForce,rigidbody.velocity.y,rigidbody.velocity.z);
-		    
-		    rigidbody.velocity = nextVelocity;
+		    rigidbody.velocity = new Vector3(rigidbody.velocity.x + attackVector.x * tapForce,rigidbody.velocity.y,rigidbody.velocity.z);
 		    
 		//attack forward arms
 		    _animator.CrossFade("attack",0.1f);
@@ -173,8 +169,7 @@ public class UserControls : MonoBehaviour {
 		    _swipingArm.localScale = Vector3.one;
 		    _swipingArm.rotation = Quaternion.identity;
 		
-		    Vector3 nextVelocity = new Vector3(grabForce * (col.gameObject.transform.position.x - transform.position.x),rigidbody.velocity.y,rigidbody.velocity.z);
-		    rigidbody.velocity = nextVelocity;
+		    rigidbody.velocity = new Vector3(grabForce * (col.gameObject.transform.position.x - transform.position.x),rigidbody.velocity.y,rigidbody.velocity.z);
 		    	    
 		    float yDifference = col.gameObject.transform.position.y - transform.position.y;
 		    if(yDifference > swipeAccelerationThreshold){
