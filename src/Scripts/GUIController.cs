@@ -56,8 +56,8 @@ public class GUIController : MonoBehaviour {
 		_mult.text = "" + (_fallMove.currentSpeedIndex + 1) + "X";
 		_multShadow.text = "" + (_fallMove.currentSpeedIndex + 1) + "X";
 		
-		string spds = new string('>',_fallMove.currentSpeedIndex + 1);
-		_speed.text = spds;
-		_speedShadow.text = spds;
+		string speedArrows = new string('>',_fallMove.currentSpeedIndex + 1);
+		_speed.text = speedArrows;
+		_speedShadow.text = speedArrows;
 	}
 }

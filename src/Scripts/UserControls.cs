@@ -135,20 +135,20 @@ public class UserControls : MonoBehaviour {
         {
             direction.Normalize();
 		float rads = Mathf.Acos(Vector3.Dot(direction,Vector3.right));
-		float result = rads / Mathf.PI * 180;
+		float angle = rads / Mathf.PI * 180;
 		if(direction.x < 0){
 			_swipingArm = transform.Find("head/oddArms/leftGrabber");
-			result+=180;
+			angle+=180;
 		}else{
 			_swipingArm = transform.Find("head/evenArms/rightGrabber");
 		}
 		
 		if(direction.y < 0){
-			result*=-1;
+			angle*=-1;
 		}
 			
 			    _swipingArm.rotation = Quaternion.Euler(Vector3.zero);
-			    _swipingArm.Rotate(new Vector3(0,0,result));
+			    _swipingArm.Rotate(new Vector3(0,0,angle));
 			
 			    _currSwipeCooldown = swipeCooldown;
         }
