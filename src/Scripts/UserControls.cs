@@ -147,7 +147,7 @@ public class UserControls : MonoBehaviour {
 			angle*=-1;
 		}
 			
-			    _swipingArm.rotation = Quaternion.Euler(Vector3.zero);
+			    _swipingArm.rotation = Quaternion.identity;
 			    _swipingArm.Rotate(new Vector3(0,0,angle));
 			
 			    _currSwipeCooldown = swipeCooldown;
